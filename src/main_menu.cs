@@ -116,7 +116,7 @@ public class main_menu : MonoBehaviour
 			if(c1)		{naam1 = true;}
 			if(naam2)	{c1 = true;}
 			if(c2)		{naam2 = true;}
-			if(Global.mode == 0)	{c2 = true;}
+			if(vs)	{c2 = true;}
 			
 		}
 	}
@@ -169,11 +169,11 @@ public class main_menu : MonoBehaviour
 			}
 			else if(GUI.Button(new Rect(910, 20, 110, 110), string.Empty, sound_off))
 			{
-				// The pref is still 1 when this is read, so neither sound toggle plays a click.
+				// Stored first, so switching sound on clicks; switching it off plays none.
+				PlayerPrefs.SetInt("sound",0);	
+				
 				if(PlayerPrefs.GetInt("sound") == 0)
 				audio.PlayOneShot(click_sound);
-				
-				PlayerPrefs.SetInt("sound",0);	
 				
 			}
 			
