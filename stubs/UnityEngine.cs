@@ -40,7 +40,7 @@ namespace UnityEngine
 			load(name);
 		}
 
-		static public void load(string name)
+		static void load(string name)
 		{
 			foreach(var go in scene) go.destroyed = true;
 			scene.Clear();
