@@ -209,8 +209,11 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1, drag;
-		public void AddForce(float x, float y, float z) { velocity = velocity + new Vector3(x, y, z) * (0.02f / mass); }
+		public float drag;
+		/// <summary>
+		/// For a mass of 1, over the fixed step of 0.02 s.
+		/// </summary>
+		public void AddForce(float x, float y, float z) { velocity = velocity + new Vector3(x, y, z) * 0.02f; }
 	}
 
 	public class Material
