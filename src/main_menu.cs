@@ -99,12 +99,12 @@ public class main_menu : MonoBehaviour
 		{
 			// On the main screen, Escape toggles the quit dialog. Help is checked after this, so
 			// leaving help does not open the dialog in the same press.
-			if(isplay)
+			if(isplay || isquit)
 			{
 			if(PlayerPrefs.GetInt("sound") == 0)
 			audio.PlayOneShot(click_sound);
 			
-			isplay = false;
+			isplay = isquit;
 			isquit = !isquit;
 			}
 			

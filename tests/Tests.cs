@@ -57,12 +57,15 @@ public class Tests
 	}
 
 	[Fact]
-	public void quit_dialog_opens_on_escape_and_answers_no_and_yes()
+	public void quit_dialog_toggles_on_escape_and_answers_no_and_yes()
 	{
 		Host.start();
 		Global.mode = 0;
 		Assert.Equal(new[] { "sound click_sound" }, run("key Escape"));
 		Assert.True(shows("quit_bg"));
+		run("key Escape");
+		Assert.True(shows("tp") && !shows("quit_bg"));
+		run("key Escape");
 		click("no");
 		Assert.True(shows("tp") && !shows("quit_bg"));
 		run("key Escape");
