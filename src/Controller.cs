@@ -6,16 +6,13 @@ public class Controller : MonoBehaviour {
 	/// <summary>
 	/// The match, shared with ball and packat. Statics outlive scene loads, so Start clears them.
 	/// </summary>
-	static public bool fs, foul, mana, again, next, p9, player1, p1win, p2win, isGameOver;
-	/// <summary>
-	/// Objects pocketed.
-	/// </summary>
-	static public int adc;
+	static public bool settled, foul, scratched, again, next, p9, player1, p1win, p2win, isGameOver;
+	static public int pocketed;
 	static public Vector3 dir;
 	/// <summary>
 	/// The shot's power, and the players' cue levels.
 	/// </summary>
-	static public float variable, clevel1, clevel2;
+	static public float power, clevel1, clevel2;
 	
 	/// <summary>
 	/// The cue ball prefab; each copy is "manna(Clone)".
@@ -32,11 +29,11 @@ public class Controller : MonoBehaviour {
 
 	void Start () 
 	{
-		fs = foul = mana = again = next = p9 = p1win = p2win = isGameOver = false;
-		adc = 0;
+		settled = foul = scratched = again = next = p9 = p1win = p2win = isGameOver = false;
+		pocketed = 0;
 		player1 = true;
 		clevel1 = clevel2 = 1;
-		variable = 500;
+		power = 500;
 		
 		// Kept, as Find misses the stick once ball.cs has switched it off.
 		stick = GameObject.Find("Cue Stick");
@@ -46,9 +43,9 @@ public class Controller : MonoBehaviour {
 	
 	void Update () 
 	{
-		if(fs)
+		if(settled)
 		{
-			fs = false;
+			settled = false;
 			p9 = true;
 			for(int i = 1; i <= 8; i++)
 				if(GameObject.Find("ball_" + i) != null) p9 = false;
@@ -61,9 +58,9 @@ public class Controller : MonoBehaviour {
 			}
 		}
 		
-		if(mana)
+		if(scratched)
 		{
-			mana = false;
+			scratched = false;
 			StartCoroutine(scratch());
 		}
 		
@@ -86,7 +83,7 @@ public class Controller : MonoBehaviour {
 				if(GameObject.Find("ball_" + i) != null) target = GameObject.Find("ball_" + i);
 			
 			dir = (target.transform.position - cue.transform.position).normalized;
-			variable = 500;
+			power = 500;
 			shoot();
 		}
 	}
@@ -141,7 +138,7 @@ public class Controller : MonoBehaviour {
 			if(aim && (player1 || Global.mode == 0))
 			{
 				angle = GUI.HorizontalSlider(new Rect(40, 720, 400, 40), angle, 0, 360);
-				variable = GUI.HorizontalSlider(new Rect(840, 720, 400, 40), variable, 100, 1000);
+				power = GUI.HorizontalSlider(new Rect(840, 720, 400, 40), power, 100, 1000);
 				
 				if(GUI.Button(new Rect(515, 680, 250, 100), string.Empty, shot))
 				{

@@ -55,7 +55,7 @@ public class ball : MonoBehaviour {
 		// Cleared first so this settle block runs once per shot.
 		stop = false;
 		
-		Controller.fs = true;
+		Controller.settled = true;
 		
 		// Zeroes any slow drift so nothing is still moving when the next turn begins.
 		rigidbody.velocity = Vector3.zero;
@@ -148,9 +148,9 @@ public class ball : MonoBehaviour {
 			audio.PlayOneShot(b2s);
 			
 			if(Controller.player1)
-				rigidbody.AddForce (Controller.dir.x * Controller.variable * Controller.clevel1 * 1.5f, 0, Controller.dir.z *  Controller.variable * Controller.clevel1 * 1.5f);
+				rigidbody.AddForce (Controller.dir.x * Controller.power * Controller.clevel1 * 1.5f, 0, Controller.dir.z *  Controller.power * Controller.clevel1 * 1.5f);
 			else
-				rigidbody.AddForce (Controller.dir.x * Controller.variable * Controller.clevel2 * 1.5f, 0, Controller.dir.z *  Controller.variable * Controller.clevel2 * 1.5f);
+				rigidbody.AddForce (Controller.dir.x * Controller.power * Controller.clevel2 * 1.5f, 0, Controller.dir.z *  Controller.power * Controller.clevel2 * 1.5f);
 			
 
 			

@@ -16,7 +16,7 @@ public class packat : MonoBehaviour
 			Destroy(collision.gameObject);
 			
 			// Counts every object pocketed, whatever its kind.
-			Controller.adc++;
+			Controller.pocketed++;
 			
 			if(PlayerPrefs.GetInt("sound") == 0)
 			audio.PlayOneShot(poot);
@@ -26,7 +26,7 @@ public class packat : MonoBehaviour
 			if(collision.gameObject.name == "manna(Clone)")
 				{
 					Controller.foul = true; 
-					Controller.mana = true; 
+					Controller.scratched = true; 
 					
 					if(Global.mode == 0 && Controller.p9)
 					{

@@ -149,7 +149,7 @@ public class Tests
 		click("shot");
 		GameObject.Find("manna(Clone)").rigidbody.drag = 0;
 		shot();
-		var f = Controller.variable * Controller.clevel1 * 1.5f * 0.02f;
+		var f = Controller.power * Controller.clevel1 * 1.5f * 0.02f;
 		Assert.Equal(Controller.dir * f, GameObject.Find("manna(Clone)").rigidbody.velocity);
 		Assert.Null(GameObject.Find("Cue Stick"));
 		run("wait 0.4");
@@ -180,7 +180,7 @@ public class Tests
 		shot();
 		run("hit manna(Clone) ball_3", "enter pocket_2 ball_3", "wait 6");
 		Assert.True(Controller.player1 && !Controller.foul);
-		Assert.Equal(1, Controller.adc);
+		Assert.Equal(1, Controller.pocketed);
 	}
 
 	[Fact]
