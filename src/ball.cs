@@ -3,7 +3,7 @@ using System.Collections;
 
 public class ball : MonoBehaviour {
 	
-	GameObject danda;
+	GameObject stick;
 	
 	GameObject ball1;
 	GameObject ball2;
@@ -93,7 +93,7 @@ public class ball : MonoBehaviour {
 		else
 			tch = false;
 		
-		StartCoroutine(chupo());
+		StartCoroutine(end_turn());
 		}
 	}
 	
@@ -101,7 +101,7 @@ public class ball : MonoBehaviour {
 	/// WaitForSeconds uses scaled time. The match is frozen only after the wait, so the last shot
 	/// is seen settling first.
 	/// </summary>
-	IEnumerator chupo()
+	IEnumerator end_turn()
 	{
 		yield return new WaitForSeconds(1.5f);
 		
@@ -142,7 +142,7 @@ public class ball : MonoBehaviour {
         if (collision.gameObject.name == "Cue Stick") 
 		{
 			
-			danda = GameObject.Find("Cue Stick");
+			stick = GameObject.Find("Cue Stick");
 			
 			if(PlayerPrefs.GetInt("sound") == 0)
 			audio.PlayOneShot(b2s);
@@ -154,9 +154,9 @@ public class ball : MonoBehaviour {
 			
 
 			
-			danda.rigidbody.velocity = Vector3.zero;
-			danda.rigidbody.angularVelocity = Vector3.zero;
-			danda.SetActive(false);
+			stick.rigidbody.velocity = Vector3.zero;
+			stick.rigidbody.angularVelocity = Vector3.zero;
+			stick.SetActive(false);
 			
 			yield return new WaitForSeconds(0.5f);
 			stop = true;

@@ -67,12 +67,12 @@ public class main_menu : MonoBehaviour
 	/// <summary>
 	/// Seconds spent on the vs screen. Lerp clamps t to 1, so the slide-in ends after one second.
 	/// </summary>
-	float mango_vs;
+	float vs_time;
 	
 	void Start()
 	{
 		AdsManager.ShowBanner();
-		// timeScale stays in effect across scene loads, and ball.chupo sets it to 0 at game over,
+		// timeScale stays in effect across scene loads, and ball.end_turn sets it to 0 at game over,
 		// so it is restored here.
 		Time.timeScale = 1;
 		
@@ -423,16 +423,16 @@ public class main_menu : MonoBehaviour
 			GUI.DrawTexture(new Rect(0, 0, 1280, 800), flagbg);
 			
 			
-			mango_vs += Time.deltaTime;
+			vs_time += Time.deltaTime;
 			// After one second the badge rests at y 350 and the flags at x 140 and 740.
-			GUI.DrawTexture(new Rect(590, Mathf.Lerp(-100,350, mango_vs), 100,100), vs_tex);
+			GUI.DrawTexture(new Rect(590, Mathf.Lerp(-100,350, vs_time), 100,100), vs_tex);
 			
-			GUI.DrawTexture(new Rect(Mathf.Lerp(-400,140, mango_vs), 250, 400,278), flags[Global.p1]);
-			GUI.DrawTexture(new Rect(Mathf.Lerp(1680,740, mango_vs), 250, 400,278), flags[Global.p2]);
+			GUI.DrawTexture(new Rect(Mathf.Lerp(-400,140, vs_time), 250, 400,278), flags[Global.p1]);
+			GUI.DrawTexture(new Rect(Mathf.Lerp(1680,740, vs_time), 250, 400,278), flags[Global.p2]);
 			
 			
-			GUI.Label(new Rect(Mathf.Lerp(-400,140, mango_vs),550, 400,100), Global.name1, labelStyle);
-			GUI.Label(new Rect(Mathf.Lerp(1680,740, mango_vs),550, 400,100), Global.name2, labelStyle);
+			GUI.Label(new Rect(Mathf.Lerp(-400,140, vs_time),550, 400,100), Global.name1, labelStyle);
+			GUI.Label(new Rect(Mathf.Lerp(1680,740, vs_time),550, 400,100), Global.name2, labelStyle);
 			
 			if(GUI.Button(new Rect(515, 580, 250, 100), string.Empty, next))
 			{
