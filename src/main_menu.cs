@@ -126,12 +126,12 @@ public class main_menu : MonoBehaviour
 		//scaling
         var resX = Screen.width / native_width;
         var resY = Screen.height / native_height; 
-        GUI.matrix = Matrix4x4.TRS (new Vector3(0, 0, 0), Quaternion.identity, new Vector3 (resX, resY, 1));
+        GUI.matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, new Vector3 (resX, resY, 1));
 		
 		
 		if(isplay)
 		{
-			GUI.DrawTexture(new Rect(0, 0, 1280, 800), bg);
+			GUI.DrawTexture(new Rect(0, 0, native_width, native_height), bg);
 			
 			GUI.DrawTexture(new Rect(400, 40, 400, 180), title);
 			
@@ -210,7 +210,7 @@ public class main_menu : MonoBehaviour
 		
 		else if(ishelp)
 		{
-			GUI.DrawTexture(new Rect(0, 0, 1280, 800), flagbg);
+			GUI.DrawTexture(new Rect(0, 0, native_width, native_height), flagbg);
 			GUI.DrawTexture(new Rect(40, 0, 1200, 700), help_bg);
 			
 			if(GUI.Button (new Rect (1180, 10, 85, 85), string.Empty, close)) 
@@ -227,9 +227,7 @@ public class main_menu : MonoBehaviour
 		else if(naam1)
 		{
 			
-			GUI.DrawTexture(new Rect(0, 0, 1280, 800), playerbg);
-			
-			GUI.DrawTexture(new Rect(0, 0, 1280, 800), playerbg);
+			GUI.DrawTexture(new Rect(0, 0, native_width, native_height), playerbg);
 			Global.name1 = GUI.TextField(new Rect (190, 300, 900, 200), Global.name1, tbox1);
 			
 			// Next appears only once the name has at least 3 characters. The saved name is cut to
@@ -253,7 +251,7 @@ public class main_menu : MonoBehaviour
 		
 		else if(c1)
 		{
-			GUI.DrawTexture(new Rect(0, 0, 1280, 800), flagbg);
+			GUI.DrawTexture(new Rect(0, 0, native_width, native_height), flagbg);
 			
 			GUI.Label(new Rect(0,100, 1280, 100),"Select " + Global.name1 + " Country...", labelStyle);
 			
@@ -325,9 +323,7 @@ public class main_menu : MonoBehaviour
 		else if(naam2)
 		{
 			
-			GUI.DrawTexture(new Rect(0, 0, 1280, 800), playerbg);
-			
-			GUI.DrawTexture(new Rect(0, 0, 1280, 800), playerbg);
+			GUI.DrawTexture(new Rect(0, 0, native_width, native_height), playerbg);
 			Global.name2 = GUI.TextField(new Rect (190,300, 900, 200), Global.name2, tbox2);
 			
 			if(Global.name2.Length > 2)
@@ -349,7 +345,7 @@ public class main_menu : MonoBehaviour
 		
 		else if(c2)
 		{
-			GUI.DrawTexture(new Rect(0, 0, 1280, 800), flagbg);
+			GUI.DrawTexture(new Rect(0, 0, native_width, native_height), flagbg);
 			
 			
 			GUI.Label(new Rect(0,100, 1280, 100),"Select " + Global.name2 +" Country...", labelStyle);
@@ -420,7 +416,7 @@ public class main_menu : MonoBehaviour
 		else if(vs)
 		{
 			
-			GUI.DrawTexture(new Rect(0, 0, 1280, 800), flagbg);
+			GUI.DrawTexture(new Rect(0, 0, native_width, native_height), flagbg);
 			
 			
 			vs_time += Time.deltaTime;
@@ -447,7 +443,7 @@ public class main_menu : MonoBehaviour
 		
 		if(isquit)
 		{
-			GUI.DrawTexture(new Rect(0, 0, 1280, 800), bg);
+			GUI.DrawTexture(new Rect(0, 0, native_width, native_height), bg);
 			// Centred using the texture's own pixel size within the 1280x800 space.
 			GUI.DrawTexture(new Rect(native_width/2 - quit_bg.width/2, native_height/2 - quit_bg.height/2, quit_bg.width, quit_bg.height), quit_bg);
 			
